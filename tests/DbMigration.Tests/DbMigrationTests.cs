@@ -7,7 +7,16 @@ namespace Agilent.B1500.Library.DbMigration {
 	/// <summary>
 	/// Runs the built DbMigration as a user does, with its converters' stand-ins beside it.
 	/// </summary>
-	public class DbMigrationTests {
+	public class DbMigrationTests : IDisposable {
+		/// <summary>
+		/// A fresh made-up database folder for each test
+		/// </summary>
+		private readonly string dir = Directory.CreateTempSubdirectory().FullName;
+
+		public void Dispose() {
+			Directory.Delete(dir, true);
+		}
+
 		private static (int exitCode, string stdOut, string stdErr) Run(params string[] args) {
 			ProcessStartInfo psInfo = new ProcessStartInfo("dotnet");
 			psInfo.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "DbMigration.dll"));
@@ -36,8 +45,6 @@ namespace Agilent.B1500.Library.DbMigration {
 
 		[Fact]
 		public void Migrate_RunsBothConvertersInOrder() {
-			string dir = Directory.CreateTempSubdirectory().FullName;
-
 			var (exitCode, stdOut, _) = Run("/DIRPATH:" + dir, "/F");
 
 			Assert.Equal(0, exitCode);
@@ -46,8 +53,6 @@ namespace Agilent.B1500.Library.DbMigration {
 
 		[Fact]
 		public void Migrate_StopsWithReasonWhenConverterFails() {
-			string dir = Directory.CreateTempSubdirectory().FullName;
-
 			var (exitCode, stdOut, stdErr) = Run("/DIRPATH:" + dir);
 
 			Assert.NotEqual(0, exitCode);
@@ -58,9 +63,7 @@ namespace Agilent.B1500.Library.DbMigration {
 
 		[Fact]
 		public void Migrate_DoesNothingForMissingFolder() {
-			string dir = Path.Combine(Directory.CreateTempSubdirectory().FullName, "missing");
-
-			var (exitCode, stdOut, _) = Run("/DIRPATH:" + dir, "/F");
+			var (exitCode, stdOut, _) = Run("/DIRPATH:" + Path.Combine(dir, "missing"), "/F");
 
 			Assert.Equal(0, exitCode);
 			Assert.DoesNotContain("LibMigr", stdOut);
