@@ -33,13 +33,11 @@ namespace Agilent.B1500.Library.DbMigration {
 		/// </summary>
 		/// <param name="args"></param>
 		public void AddArgs(string[] args) {
-			StringCollection a_ArgList = this.argList;
-
 			// NULL および同じ要素がリストに存在しなければ、追加
 			if ((args != null) && (args.Length > 0)) {
 				foreach (string s in args) {
-					if ((s != null) && (s.Length > 0) && !(a_ArgList.Contains(s))) {
-						a_ArgList.Add(s);
+					if ((s != null) && (s.Length > 0) && !(argList.Contains(s))) {
+						argList.Add(s);
 					}
 				}
 			}
@@ -80,13 +78,11 @@ namespace Agilent.B1500.Library.DbMigration {
 		/// <param name="caseSensitive"></param>
 		/// <returns></returns>
 		public string GetArgValue(string argKey, bool caseSensitive) {
-			StringCollection a_ArgList = this.argList;
-
 			int i = indexOf(argKey, caseSensitive);
 			string ret = string.Empty;
 
 			if (i != -1) {
-				string s = a_ArgList[i];
+				string s = argList[i];
 				int j = s.IndexOf(':');
 				if (j != -1) {
 					ret = s.Substring(j+1);
@@ -103,15 +99,13 @@ namespace Agilent.B1500.Library.DbMigration {
 		/// <param name="caseSensitive"></param>
 		/// <returns></returns>
 		private int indexOf(string argKey, bool caseSensitive) {
-			StringCollection a_ArgList = this.argList;
-
 			int ret = -1;
 
 			if ((argKey != null) && (argKey.Length > 0)) {
 				argKey = (caseSensitive ? argKey : argKey.ToUpper());
 
-				for (int i = 0; i<a_ArgList.Count; i++) {
-					string s = a_ArgList[i];
+				for (int i = 0; i<argList.Count; i++) {
+					string s = argList[i];
 
 					// -, / は無視
 					s = s.TrimStart("/-".ToCharArray());
@@ -134,14 +128,12 @@ namespace Agilent.B1500.Library.DbMigration {
 		/// </summary>
 		/// <returns></returns>
 		public override string ToString() {
-			StringCollection a_ArgList = this.argList;
-
 			string ret = string.Empty;
 
-			if (a_ArgList.Count > 0) {
-				ret += a_ArgList[0];
-				for (int i = 1; i < a_ArgList.Count; i++) {
-					ret += ", " + a_ArgList[i];
+			if (argList.Count > 0) {
+				ret += argList[0];
+				for (int i = 1; i < argList.Count; i++) {
+					ret += ", " + argList[i];
 				}
 			} else {
 				ret += "(none)";
